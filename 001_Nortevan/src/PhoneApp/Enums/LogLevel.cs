@@ -1,0 +1,16 @@
+namespace Nortevan.PhoneApp.Enums
+{
+    /// <summary>
+    /// Ordered by severity; None is highest and turns logging off.
+    /// </summary>
+    public enum LogLevel
+    {
+        Trace = 0,
+        Debug = 1,
+        Information = 2,
+        Warning = 3,
+        Error = 4,
+        Critical = 5,
+        None = 6
+    }
+}

@@ -1,0 +1,16 @@
+using Microsoft.WindowsAzure.MobileServices;
+
+namespace Nortevan.PhoneApp.Locators
+{
+    /// <summary>
+    /// This interface is by classes that
+    /// need an instance of Mobile Service Client.
+    /// </summary>
+    public interface IMobileServiceClientLocator
+    {
+        /// <summary>
+        /// Gets the Azure App Service Client
+        /// </summary>
+        MobileServiceClient Client { get; }
+    }
+}
