@@ -21,13 +21,15 @@ namespace Nortevan.PhoneApp
             ConfigureServices();
 
             InitializeComponent();
+
+            DependencyServiceTools.GetRequired<INavigationService>().ResetAsync();
         }
 
         private static void ConfigureServices()
         {
             DependencyService.Register<Services.IAppCenterService, Services.AppCenterService>();
             DependencyService.Register<IAppSettingsService, AppSettingsService>();
-            DependencyService.Register<IAuthenticationService, AuthenticationService>();
+            DependencyService.Register<Services.IAuthenticationService, AuthenticationService>();
             DependencyService.Register<IFeedbackApiService, FeedbackApiService>();
             DependencyService.Register<INavigationService, NavigationService>();
             DependencyService.Register<IMobileServiceClientLocator, MobileServiceClientLocator>();

@@ -1,3 +1,5 @@
+[assembly: global::Xamarin.Forms.Xaml.XamlResourceId("Nortevan.PhoneApp.ResourceDictionaries.Converters.xaml", "ResourceDictionaries/Converters.xaml", typeof(global::__XamlGeneratedCode__.__Type0))]
+
 namespace __XamlGeneratedCode__ {
     using System.Reflection;
     

@@ -1,3 +1,5 @@
+[assembly: global::Xamarin.Forms.Xaml.XamlResourceId("Nortevan.PhoneApp.ResourceDictionaries.FontAwesome.xaml", "ResourceDictionaries/FontAwesome.xaml", typeof(global::__XamlGeneratedCode__.__Type1))]
+
 namespace __XamlGeneratedCode__ {
     using System.Reflection;
     

@@ -21,12 +21,12 @@ namespace Nortevan.PhoneApp.Services
             _settingsApiService = DependencyServiceTools.GetRequired<ISettingsApiService>();
         }
 
-        public async Task<(bool success, Guid value)> TryGetAndroidAppInsightsInstrumentationKey()
+        public async Task<(bool Success, Guid Value)> TryGetAndroidAppInsightsInstrumentationKey()
          {
             return await TryGetSettingAsync<Guid>(AndroidAppInsightsInstrumentationKeyPropertyKey);
          }
 
-        public async Task<(bool success, Guid value)> TryGetIOSAppInsightsInstrumentationKey()
+        public async Task<(bool Success, Guid Value)> TryGetIOSAppInsightsInstrumentationKey()
          {
             return await TryGetSettingAsync<Guid>(IOSAppInsightsInstrumentationKeyPropertyKey);
          }

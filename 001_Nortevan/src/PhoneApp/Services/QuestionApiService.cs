@@ -22,7 +22,7 @@ namespace Nortevan.PhoneApp.Services
         /// The tracking event is sent before the call, so it counts attempts whether or not they
         /// succeed.
         /// </summary>
-        public async Task<(bool success, ICollection<QuestionGetV1ResponseModel> questions)> TryGetAllAsync()
+        public async Task<(bool Success, ICollection<QuestionGetV1ResponseModel> Value)> TryGetAllAsync()
         {
             AppCenterService.TrackEvent("Http.Get.Question");
 
@@ -31,7 +31,7 @@ namespace Nortevan.PhoneApp.Services
                     HttpMethod.Get, null));
         }
 
-        public async Task<(bool success, QuestionGetMessagesV1ResponseModel messages)> TryGetMessagesAsync(Guid id)
+        public async Task<(bool Success, QuestionGetMessagesV1ResponseModel Value)> TryGetMessagesAsync(Guid id)
         {
             AppCenterService.TrackEvent("Http.Get.Question.Messages", new Dictionary<string, string>
             {

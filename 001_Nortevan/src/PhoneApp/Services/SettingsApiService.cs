@@ -19,7 +19,7 @@ namespace Nortevan.PhoneApp.Services
             _mobileServicesClientLocator = DependencyServiceTools.GetRequired<IMobileServiceClientLocator>();
         }
 
-        public async Task<(bool success, SettingsGetV1ResponseModel settings)> TryGetAsync()
+        public async Task<(bool Success, SettingsGetV1ResponseModel Value)> TryGetAsync()
         {
             AppCenterService.TrackEvent("Http.Get.Settings");
 

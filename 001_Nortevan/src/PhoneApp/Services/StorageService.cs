@@ -37,7 +37,7 @@ namespace Nortevan.PhoneApp.Services
             }
         }
 
-        public async Task<(bool success, string value)> TryRetrieveSecureValue(string key, string defaultValue = null)
+        public async Task<(bool Succeeded, string Value)> TryRetrieveSecureValue(string key, string defaultValue = null)
         {
             _logger.LogInformation($"Retrieving key {key} from secure storage.");
 

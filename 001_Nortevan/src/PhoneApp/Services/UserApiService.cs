@@ -25,7 +25,7 @@ namespace Nortevan.PhoneApp.Services
             _mobileServicesClientLocator = DependencyServiceTools.GetRequired<IMobileServiceClientLocator>();
         }
 
-        public async Task<(bool success, AppServiceIdentity identity)> TryGetIdentityAsync()
+        public async Task<(bool Success, AppServiceIdentity Value)> TryGetIdentityAsync()
         {
             // Without an authentication token the backend is not called at all.
             if (_mobileServicesClientLocator.Client.CurrentUser?.MobileServiceAuthenticationToken == null)

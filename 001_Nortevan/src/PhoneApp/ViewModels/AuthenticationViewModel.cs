@@ -21,7 +21,7 @@ namespace Nortevan.PhoneApp.ViewModels
         public AuthenticationViewModel()
         {
             _authenticator = DependencyServiceTools.GetRequired<IPlatformProviderAuthenticator>();
-            _authenticationService = DependencyServiceTools.GetRequired<IAuthenticationService>();
+            _authenticationService = DependencyServiceTools.GetRequired<Services.IAuthenticationService>();
             _navigationService = DependencyServiceTools.GetRequired<INavigationService>();
             _userService = DependencyServiceTools.GetRequired<IUserApiService>();
             _logger = DependencyServiceTools.GetRequired<ILoggerFactory>().CreateLogger(nameof(AuthenticationViewModel));
@@ -164,7 +164,7 @@ namespace Nortevan.PhoneApp.ViewModels
         }
 
         private readonly IPlatformProviderAuthenticator _authenticator;
-        private readonly IAuthenticationService _authenticationService;
+        private readonly Services.IAuthenticationService _authenticationService;
         private readonly INavigationService _navigationService;
         private readonly IUserApiService _userService;
         private readonly ILogger _logger;
