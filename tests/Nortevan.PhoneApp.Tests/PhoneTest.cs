@@ -49,6 +49,18 @@ namespace Nortevan.PhoneApp.Tests
         }
 
         /// <summary>
+        /// A phone whose account has signed in with Google and sees its Dashboard.
+        /// </summary>
+        protected Phone.Phone SignedInPhone(string account)
+        {
+            var phone = StartPhone(account);
+            phone.WaitFor("Continue with Google");
+            phone.Tap("Continue with Google");
+            phone.WaitFor("welcome to Nortevan!");
+            return phone;
+        }
+
+        /// <summary>
         /// A fresh API stand-in on the same address: it knows no one, as after losing its data.
         /// </summary>
         protected void RestartApi()
