@@ -13,5 +13,5 @@ if ! curl -s -o /dev/null "$api/v1/settings/r1"; then
   until curl -s -o /dev/null "$api/v1/settings/r1"; do sleep 1; done
 fi
 
-dotnet build stubs/Phone -nologo -v q -clp:ErrorsOnly
+dotnet build stubs/Phone -nologo -v q "-clp:ErrorsOnly;NoSummary"
 exec dotnet run --no-build --project stubs/Phone -- "$@"

@@ -120,7 +120,7 @@ namespace Nortevan.ApiWebService
                 if (!_accountsByToken.TryGetValue(context.Request.Headers["X-ZUMO-AUTH"].ToString(), out var account)
                     || (needsUser && account.User == null))
                 {
-                    return Results.Unauthorized();
+                    return Results.Json(new { message = "You are not signed in." }, statusCode: StatusCodes.Status401Unauthorized);
                 }
 
                 return call(account);

@@ -54,7 +54,8 @@ namespace Nortevan.Phone
         public App App { get; private set; }
 
         /// <summary>
-        /// The screen as text: labels, [ buttons ], {editors}, "- " list rows, the open alert.
+        /// The screen as text: labels, [ buttons ], {editors}, (images), "- " list rows, the open
+        /// alert.
         /// </summary>
         public string Screen => _uiThread.Invoke(() =>
         {
@@ -208,6 +209,9 @@ namespace Nortevan.Phone
                 case Button button:
                     yield return new ShownItem(button, ShowText(button.Text), "[ {0} ]");
                     yield break;
+                case Image image:
+                    yield return new ShownItem(image, "", $"({(image.Source as FileImageSource)?.File})");
+                    yield break;
                 case Editor editor:
                     yield return new ShownItem(editor, editor.Text ?? "", "{{" + (string.IsNullOrEmpty(editor.Text) ? editor.Placeholder : "{0}") + "}}");
                     yield break;
@@ -217,7 +221,7 @@ namespace Nortevan.Phone
                     for (var i = 0; i < rows.Count; i++)
                     {
                         var row = Shown((rows[i] as ViewCell)?.View).Where(item => item.Text.Length > 0).ToList();
-                        var rowText = "- " + string.Join(" | ", row.Select(item => item.Text));
+                        var rowText = "- " + string.Join(" | ", row.Select(item => item.Text.Trim()));
 
                         // Each row is one line; its parts stay tappable by their own text.
                         foreach (var item in row)

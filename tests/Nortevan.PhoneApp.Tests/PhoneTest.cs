@@ -1,9 +1,13 @@
+extern alias api;
+
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using Microsoft.AspNetCore.Builder;
-using Nortevan.ApiWebService;
+using Nortevan.PhoneApp.Services;
+using Xamarin.Forms;
 using Xunit;
 
 // The app and Xamarin.Forms are process-wide: one phone at a time.
@@ -39,12 +43,13 @@ namespace Nortevan.PhoneApp.Tests
         protected string Errors => _errors.ToString();
 
         /// <summary>
-        /// Starts a phone on the test's API and data folder, quitting the one before.
+        /// Starts a phone on the test's API, quitting the one before; each account has its own
+        /// phone data folder.
         /// </summary>
         protected Phone.Phone StartPhone(string account)
         {
             _phone?.Dispose();
-            _phone = new Phone.Phone(ApiUrl, account, DataDirectory);
+            _phone = new Phone.Phone(ApiUrl, account, Path.Combine(DataDirectory, account ?? "nobody"));
             return _phone;
         }
 
@@ -57,16 +62,25 @@ namespace Nortevan.PhoneApp.Tests
             phone.WaitFor("Continue with Google");
             phone.Tap("Continue with Google");
             phone.WaitFor("welcome to Nortevan!");
+            Eventually(() => Errors.Contains("AppCenter started"), "App Center was not started.");
             return phone;
         }
 
         /// <summary>
         /// A fresh API stand-in on the same address: it knows no one, as after losing its data.
         /// </summary>
-        protected void RestartApi()
+        protected void RestartApi(string androidKey = AndroidKey, string iosKey = IOSKey)
         {
             _api.StopAsync().Wait();
-            StartApi(ApiUrl);
+            StartApi(ApiUrl, androidKey, iosKey);
+        }
+
+        /// <summary>
+        /// Asks the API as the signed-in user, through the app's own service.
+        /// </summary>
+        protected static void Ask(string content)
+        {
+            Assert.True(DependencyService.Get<IQuestionApiService>().TrySubmitQuestionAsync(content).Result);
         }
 
         protected static void Eventually(Func<bool> condition, string what)
@@ -85,15 +99,34 @@ namespace Nortevan.PhoneApp.Tests
             Directory.Delete(DataDirectory, true);
         }
 
-        private void StartApi(string url)
+        /// <summary>
+        /// What the app logs while it lives.
+        /// </summary>
+        public sealed class LogCapture : IDisposable
         {
-            _api = ApiWebService.ApiWebService.Create(new[]
+            private readonly StringWriter _log = new StringWriter();
+            private readonly TraceListener _listener;
+
+            public LogCapture()
+            {
+                _listener = new TextWriterTraceListener(_log);
+                Trace.Listeners.Add(_listener);
+            }
+
+            public string Log => _log.ToString();
+
+            public void Dispose() => Trace.Listeners.Remove(_listener);
+        }
+
+        private void StartApi(string url, string androidKey = AndroidKey, string iosKey = IOSKey)
+        {
+            _api = api::Nortevan.ApiWebService.ApiWebService.Create(new[]
             {
                 "--urls", url,
                 "--Logging:LogLevel:Default", "Warning",
-                "--AndroidAppInsightsInstrumentationKey", AndroidKey,
-                "--IOSAppInsightsInstrumentationKey", IOSKey,
-                "--Responders", "Sam"
+                "--AndroidAppInsightsInstrumentationKey", androidKey,
+                "--IOSAppInsightsInstrumentationKey", iosKey,
+                "--Responders", "Sam,Kim"
             });
             _api.StartAsync().Wait();
         }

@@ -70,9 +70,7 @@ namespace Nortevan.PhoneApp.Services
                             && !string.Equals(h.Key, "Authorization", StringComparison.OrdinalIgnoreCase))
                         .Select(h => h.Key + ": " + string.Join(", ", h.Value)));
 
-                // The response body is read twice, once above and again for the last argument, so
-                // it appears twice in the message.
-                Logger.LogError(FormattableStringFactory.Create("Api call {0} {1} failed: {2} {3}. {4} Request: {5} {6} {7} {8} {9} Response: {10} {11} {12} {13}",
+                Logger.LogError(FormattableStringFactory.Create("Api call {0} {1} failed: {2} {3}. {4} Request: {5} {6} {7} {8} {9} Response: {10} {11} {12}",
                     ex.Request.Method,
                     ex.Request.RequestUri,
                     ex.Response.StatusCode,
@@ -85,8 +83,7 @@ namespace Nortevan.PhoneApp.Services
                     Environment.NewLine,
                     Environment.NewLine,
                     responseContent,
-                    Environment.NewLine,
-                    ex.Response.Content != null ? await ex.Response.Content.ReadAsStringAsync() : null));
+                    Environment.NewLine));
 
                 return (false, default(T));
             }

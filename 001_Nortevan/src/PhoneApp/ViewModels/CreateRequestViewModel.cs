@@ -38,8 +38,8 @@ namespace Nortevan.PhoneApp.ViewModels
 
         private async Task AskCommunity(string message)
         {
-            // Null or empty text is dropped silently, but whitespace-only text is still submitted.
-            if (string.IsNullOrEmpty(message))
+            // Null, empty or whitespace-only text is dropped silently.
+            if (string.IsNullOrWhiteSpace(message))
             {
                 return;
             }

@@ -74,13 +74,11 @@ namespace Nortevan.PhoneApp.Services.NavigationService
         {
             _logger.LogInformation($"Resetting navigation state.");
 
-            // Here the parameter is never passed on, so a start state needing one, such as
-            // Request, fails with a null Guid cast.
             if (_authenticationService.IsAuthenticated())
             {
                 _logger.LogInformation($"Authenticated, starting navigation at {startStateAuthenticated}");
 
-                await ActivateState(startStateAuthenticated);
+                await ActivateState(startStateAuthenticated, parameter);
             }
             else
             {
