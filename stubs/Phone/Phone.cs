@@ -46,12 +46,9 @@ namespace Nortevan.Phone
                 MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) => _alert = alert);
 
                 Constants.ApplicationURL = apiUrl;
-                App = new App();
-                App.SendStart();
+                new App().SendStart();
             });
         }
-
-        public App App { get; private set; }
 
         /// <summary>
         /// The screen as text: labels, [ buttons ], {editors}, (images), "- " list rows, the open
@@ -194,7 +191,7 @@ namespace Nortevan.Phone
             }
         }
 
-        private static IEnumerable<ShownItem> Shown(Element element, string rowPrefix = "")
+        private static IEnumerable<ShownItem> Shown(Element element)
         {
             if (element == null || element is VisualElement visual && !visual.IsVisible)
             {
@@ -204,16 +201,18 @@ namespace Nortevan.Phone
             switch (element)
             {
                 case Label label:
-                    yield return new ShownItem(label, ShowText(label.FormattedText?.ToString() ?? label.Text), "{0}");
+                    var labelText = ShowText(label.FormattedText?.ToString() ?? label.Text);
+                    yield return new ShownItem(label, labelText, labelText);
                     yield break;
                 case Button button:
-                    yield return new ShownItem(button, ShowText(button.Text), "[ {0} ]");
+                    var buttonText = ShowText(button.Text);
+                    yield return new ShownItem(button, buttonText, $"[ {buttonText} ]");
                     yield break;
                 case Image image:
                     yield return new ShownItem(image, "", $"({(image.Source as FileImageSource)?.File})");
                     yield break;
                 case Editor editor:
-                    yield return new ShownItem(editor, editor.Text ?? "", "{{" + (string.IsNullOrEmpty(editor.Text) ? editor.Placeholder : "{0}") + "}}");
+                    yield return new ShownItem(editor, editor.Text ?? "", "{" + (string.IsNullOrEmpty(editor.Text) ? editor.Placeholder : editor.Text) + "}");
                     yield break;
                 case ListView list:
                     var rows = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
@@ -226,7 +225,7 @@ namespace Nortevan.Phone
                         // Each row is one line; its parts stay tappable by their own text.
                         foreach (var item in row)
                         {
-                            yield return new ShownItem(item.Element, item.Text, item == row[0] ? rowText.Replace("{", "{{").Replace("}", "}}") : "");
+                            yield return new ShownItem(item.Element, item.Text, item == row[0] ? rowText : "");
                         }
                     }
 
@@ -269,11 +268,11 @@ namespace Nortevan.Phone
 
         private class ShownItem
         {
-            public ShownItem(Element element, string text, string format)
+            public ShownItem(Element element, string text, string line)
             {
                 Element = element;
                 Text = text;
-                Line = string.Format(format, text);
+                Line = line;
             }
 
             public Element Element { get; }
