@@ -51,8 +51,8 @@ namespace Nortevan.Phone
         }
 
         /// <summary>
-        /// The screen as text: labels, [ buttons ], {editors}, (images), "- " list rows, the open
-        /// alert.
+        /// The screen as text: labels, [ buttons ], {editors}, (images), "- " list rows, the
+        /// carousel's current slide, the open alert.
         /// </summary>
         public string Screen => _uiThread.Invoke(() =>
         {
@@ -129,6 +129,23 @@ namespace Nortevan.Phone
                 var list = Shown(_shownPage).Select(item => item.Element).OfType<ListView>().FirstOrDefault(l => l.IsPullToRefreshEnabled)
                     ?? throw new InvalidOperationException("There is no list to refresh on the screen.");
                 ((IListViewController)list).SendRefreshing();
+            });
+        }
+
+        /// <summary>
+        /// Swipes the carousel on the screen to its next slide; on the last slide it stays.
+        /// </summary>
+        public void Swipe()
+        {
+            _uiThread.Invoke(() =>
+            {
+                var carousel = Shown(_shownPage).Select(item => item.Element).OfType<Xamarin.Forms.CarouselView>().FirstOrDefault()
+                    ?? throw new InvalidOperationException("There is no carousel to swipe on the screen.");
+
+                if (carousel.Position < (carousel.ItemsSource?.Cast<object>().Count() ?? 0) - 1)
+                {
+                    carousel.Position++;
+                }
             });
         }
 
@@ -230,6 +247,20 @@ namespace Nortevan.Phone
                     }
 
                     yield return new ShownItem(list, "", "");
+                    yield break;
+                case Xamarin.Forms.CarouselView carousel:
+                    // The current slide is its own template filled with the item at Position.
+                    if (carousel.ItemTemplate?.CreateContent() is View slide)
+                    {
+                        slide.BindingContext = carousel.ItemsSource?.Cast<object>().ElementAtOrDefault(carousel.Position);
+
+                        foreach (var item in Shown(slide))
+                        {
+                            yield return item;
+                        }
+                    }
+
+                    yield return new ShownItem(carousel, "", "");
                     yield break;
             }
 

@@ -7,7 +7,7 @@ namespace Nortevan.Phone
 {
     public static class Program
     {
-        private const string Help = "Type: tap TEXT | type TEXT | refresh | back | quit";
+        private const string Help = "Type: tap TEXT | type TEXT | refresh | swipe | back | quit";
 
         public static int Main(string[] args)
         {
@@ -45,6 +45,7 @@ namespace Nortevan.Phone
                         case "tap": phone.Tap(text); break;
                         case "type": phone.Type(text); break;
                         case "refresh": phone.Refresh(); break;
+                        case "swipe": phone.Swipe(); break;
                         case "back": phone.Back(); break;
                         case "": break;
                         default: Console.WriteLine(Help); break;
