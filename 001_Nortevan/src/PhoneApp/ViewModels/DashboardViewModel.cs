@@ -96,11 +96,11 @@ namespace Nortevan.PhoneApp.ViewModels
 
                 try
                 {
-                    // Clearing first means a failed load leaves the list empty, without even the
-                    // tutorial entry.
-                    Requests.Clear();
-
                     var (isSuccess, requests) = await _questionService.TryGetAllAsync();
+
+                    // Cleared after the call, so overlapping loads do not list anything twice; a
+                    // failed load still leaves the list empty, without even the tutorial entry.
+                    Requests.Clear();
 
                     if (!isSuccess)
                     {

@@ -65,10 +65,11 @@ namespace Nortevan.PhoneApp.ViewModels
 
                 try
                 {
-                    // Cleared before the call, so a failed load leaves the list empty.
-                    Requests.Clear();
-
                     var (isSuccess, requests) = await _questionService.TryGetAllAsync();
+
+                    // Cleared after the call, so a load that overlaps another does not add its
+                    // requests twice; a failed load still leaves the list empty.
+                    Requests.Clear();
 
                     if (!isSuccess)
                     {
