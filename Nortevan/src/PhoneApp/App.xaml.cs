@@ -48,14 +48,14 @@ namespace Nortevan.PhoneApp
 
             // Each platform key is read on its own; a missing one only drops its entry and does
             // not stop the other.
-            var (androidTupleResult, androidInstrumentationKey) = await appSettingsService.TryGetAndroidAppInsightsInstrumentationKey();
-            if (androidTupleResult)
+            var (hasAndroidKey, androidInstrumentationKey) = await appSettingsService.TryGetAndroidAppInsightsInstrumentationKey();
+            if (hasAndroidKey)
             {
                 instrumentationEntries.Add($"android={androidInstrumentationKey}");
             }
 
-            var (iosTupleResult, iosInstrumentationKey) = await appSettingsService.TryGetIOSAppInsightsInstrumentationKey();
-            if (iosTupleResult)
+            var (hasIosKey, iosInstrumentationKey) = await appSettingsService.TryGetIOSAppInsightsInstrumentationKey();
+            if (hasIosKey)
             {
                instrumentationEntries.Add($"ios={iosInstrumentationKey}");
             }

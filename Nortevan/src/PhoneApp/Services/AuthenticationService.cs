@@ -49,12 +49,12 @@ namespace Nortevan.PhoneApp.Services
         public async Task<bool> TryRestoreAuthentication(Action signingInCallback = null)
         {
             var (isUserIdSuccess, userId) = await _storageService.TryRetrieveSecureValue("AuthenticatedUser.UserId");
-            var (isTokenSucess, token) = await _storageService.TryRetrieveSecureValue("AuthenticatedUser.MobileServiceAuthenticationToken");
+            var (isTokenSuccess, token) = await _storageService.TryRetrieveSecureValue("AuthenticatedUser.MobileServiceAuthenticationToken");
             var (isProviderSuccess, provider) = await _storageService.TryRetrieveSecureValue("AuthenticatedProvider");
 
             // All three values must be present; if any one is missing, restore is skipped and
             // false is returned.
-            if (isUserIdSuccess && isTokenSucess && isProviderSuccess)
+            if (isUserIdSuccess && isTokenSuccess && isProviderSuccess)
             {
                 signingInCallback?.Invoke();
 

@@ -41,11 +41,11 @@ namespace Nortevan.PhoneApp.ViewModels
 
             // The command parameter arrives as a string, such as "3"; anything that is not a whole
             // number is ignored.
-            SmileyChangeCommand = new Command(x =>
+            SmileyChangeCommand = new Command(parameter =>
             {
-                if (x is string y)
+                if (parameter is string text)
                 {
-                    if (int.TryParse(y, out var smileyRank))
+                    if (int.TryParse(text, out var smileyRank))
                     {
                         // Tapping the selected smiley again clears the rank, so it toggles between
                         // that value and null.

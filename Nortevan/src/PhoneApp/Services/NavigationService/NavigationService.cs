@@ -322,17 +322,17 @@ namespace Nortevan.PhoneApp.Services.NavigationService
             {
                 var targetState = _stateStack.Skip(1).First();
 
-                var possible2 = possible.Where(s => s == targetState);
+                var backTargets = possible.Where(s => s == targetState);
 
-                if (possible2.Count() == 1)
+                if (backTargets.Count() == 1)
                 {
-                    state = possible2.First();
+                    state = backTargets.First();
 
                     return true;
                 }
                 else
                 {
-                    _logger.LogInformation($"Action was Back and state stack has more than 1 entry, but none or too many entries in the state stack matched a valid Back transition. Possible transition count {possible2.Count()}.");
+                    _logger.LogInformation($"Action was Back and state stack has more than 1 entry, but none or too many entries in the state stack matched a valid Back transition. Possible transition count {backTargets.Count()}.");
 
                     return false;
                 }
