@@ -34,8 +34,7 @@ namespace Nortevan.PhoneApp.Services
         {
             // Relies on the enum's numeric order. An entry passes when its level is at or above
             // the current one, e.g. Warning passes at Information.
-            var isEnabled = (int) logLevel >= (int) _logLevel;
-            return isEnabled;
+            return logLevel >= _logLevel;
         }
 
         public void SetLevel(LogLevel logLevel)

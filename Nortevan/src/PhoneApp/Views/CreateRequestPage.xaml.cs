@@ -10,10 +10,9 @@ namespace Nortevan.PhoneApp.Views
     {
         public CreateRequestPage()
         {
-            var vm = new CreateRequestViewModel();
             // Set before InitializeComponent so the Message and AskCommunityCommand bindings
             // resolve as they're created.
-            BindingContext = vm;
+            BindingContext = new CreateRequestViewModel();
             InitializeComponent();
         }
     }

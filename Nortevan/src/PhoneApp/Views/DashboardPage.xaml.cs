@@ -10,11 +10,9 @@ namespace Nortevan.PhoneApp.Views
 	{
 		public DashboardPage()
         {
-			var viewModel = new DashboardViewModel();
-
 			// BindingContext is set before InitializeComponent so XAML bindings resolve against
 			// the view model from the start.
-			BindingContext = viewModel;
+			BindingContext = new DashboardViewModel();
 
 			InitializeComponent();
 		}
@@ -23,10 +21,9 @@ namespace Nortevan.PhoneApp.Views
 		{
 			base.OnAppearing();
 
-			var viewModel = (DashboardViewModel)BindingContext;
 			// Reloads requests every time the page reappears, so counts refresh after returning
 			// from a request.
-			viewModel.LoadRequestsCommand.Execute(null);
+			((DashboardViewModel)BindingContext).LoadRequestsCommand.Execute(null);
 		}
     }
 }

@@ -11,8 +11,7 @@ namespace Nortevan.PhoneApp.Views
         {
             // The XAML binds to this view model during InitializeComponent, so BindingContext is
             // set first and bindings resolve on creation.
-            var viewModel = new IncomingRequestsViewModel();
-            BindingContext = viewModel;
+            BindingContext = new IncomingRequestsViewModel();
             InitializeComponent();
         }
 
