@@ -3,7 +3,7 @@ using Microsoft.WindowsAzure.MobileServices;
 namespace Nortevan.PhoneApp.Locators
 {
     /// <summary>
-    /// This interface is by classes that
+    /// This interface is used by classes that
     /// need an instance of Mobile Service Client.
     /// </summary>
     public interface IMobileServiceClientLocator

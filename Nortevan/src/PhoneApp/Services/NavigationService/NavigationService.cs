@@ -82,9 +82,9 @@ namespace Nortevan.PhoneApp.Services.NavigationService
             }
             else
             {
-                _logger.LogInformation($"Not authenticated, starting navigation at {NavigationState.Authentication}");
+                _logger.LogInformation($"Not authenticated, starting navigation at {_startStateNotAuthenticated}");
 
-                await ActivateState(NavigationState.Authentication);
+                await ActivateState(_startStateNotAuthenticated);
             }
         }
 
